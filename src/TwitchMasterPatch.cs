@@ -1,0 +1,89 @@
+using System;
+using UnityEngine;
+using HarmonyLib;
+using Panik;
+using TwitchSDK;
+using TwitchSDK.Interop;
+
+namespace CloverPlusPlus.Patches
+{
+    [HarmonyPatch(typeof(TwitchMaster), "UpdateAuthState")]
+    public static class TwitchMasterPatch
+    {
+        private static readonly AccessTools.FieldRef<TwitchMaster, GameTask<AuthState>> CurAuthStateRef = AccessTools.FieldRefAccess<TwitchMaster, GameTask<AuthState>>("curAuthState");
+        private static readonly AccessTools.FieldRef<TwitchMaster, GameTask<AuthenticationInfo>> AuthInfoTaskRef = AccessTools.FieldRefAccess<TwitchMaster, GameTask<AuthenticationInfo>>("AuthInfoTask");
+        private static readonly AccessTools.FieldRef<TwitchMaster, bool> UrlOpenedRef = AccessTools.FieldRefAccess<TwitchMaster, bool>("urlOpened");
+        private static readonly AccessTools.FieldRef<TwitchMaster, string> TwitchMenuStringRef = AccessTools.FieldRefAccess<TwitchMaster, string>("twitchMenuString");
+
+        /// <summary>
+        /// Replaces the original auth-state update completely; it does nothing when Twitch is
+        /// unsupported or no auth task is in progress.
+        /// </summary>
+        [HarmonyPrefix]
+        public static bool Prefix(TwitchMaster __instance)
+        {
+            if (!TwitchMaster.IsTwitchSupported())
+            {
+                return false;
+            }
+
+            try
+            {
+                // Ref locals let the assignments below write straight into the instance's private
+                // fields.
+                ref GameTask<AuthState> curAuthState = ref CurAuthStateRef.Invoke(__instance);
+                ref GameTask<AuthenticationInfo> authInfoTask = ref AuthInfoTaskRef.Invoke(__instance);
+                ref bool urlOpened = ref UrlOpenedRef.Invoke(__instance);
+                ref string twitchMenuString = ref TwitchMenuStringRef.Invoke(__instance);
+
+                if (authInfoTask == null && curAuthState == null)
+                {
+                    return false;
+                }
+
+                curAuthState = Twitch.API.GetAuthState();
+                if (curAuthState == null) return false;
+
+                // MaybeResult is read without checking, so a pending task can throw; the empty
+                // catch below drops any exception so no error leaves this frame.
+                AuthStatus status = curAuthState.MaybeResult.Status;
+                if (status == AuthStatus.LoggedIn)
+                {
+                    string displayName = "";
+                    var info = Twitch.API.GetMyUserInfo()?.MaybeResult;
+                    if (info != null)
+                    {
+                        displayName = info.DisplayName;
+                    }
+                    twitchMenuString = Translation.Get("MENU_OPTION_SETTINGS_TWITCH_MODE_NAME") + displayName;
+                    
+                    if (MainMenuScript.IsEnabled())
+                    {
+                        MainMenuScript.instance.OptionsUpdate();
+                    }
+                }
+
+                // The login page opens only once per flow; urlOpened keeps it from reopening on
+                // later updates.
+                if (status == AuthStatus.WaitingForCode && authInfoTask != null)
+                {
+                    var authInfo = authInfoTask.MaybeResult;
+                    if (authInfo != null && !urlOpened)
+                    {
+                        Application.OpenURL(authInfo.Uri);
+                        urlOpened = true;
+                        if (MainMenuScript.IsEnabled())
+                        {
+                            MainMenuScript.instance.OptionsUpdate();
+                        }
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+
+            return false;
+        }
+    }
+}
