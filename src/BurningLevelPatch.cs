@@ -11,8 +11,8 @@ namespace CloverPlusPlus.Patches
         /// <summary>
         /// Returning false skips the original method entirely, so this must set every burning level
         /// itself. Comparing currentSpinCoins*10 against debt*k matches currentSpinCoins/debt &gt;=
-        /// k/10 with no division or rounding; e.g. coins 50, debt 100 gives 500 &gt;= 300, so level
-        /// 2.
+        /// k/10 with no division or rounding; e.g. coins 50, debt 100 gives 500 &gt;= 500, so level
+        /// 3.
         /// </summary>
         [HarmonyPrefix]
         public static bool Prefix(BigInteger currentSpinCoins, ref int ____burningLevel)
