@@ -151,7 +151,7 @@ namespace CloverPlusPlus.Patches
                 {
                     long step = absDiff / 20;
                     long sign = diff > 0 ? 1 : -1;
-                    ___ticketsOld = ___ticketsOld + sign * (step - 100000000L);
+                    ___ticketsOld = ___ticketsOld + sign * step;
                 }
             }
 

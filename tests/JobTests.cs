@@ -124,6 +124,18 @@ namespace CloverPlusPlus.Tests
         }
 
         [Fact]
+        public void TicketsCounterMovesTowardALargeTargetWithoutPassingIt()
+        {
+            GameplayData run = NewRun();
+            run.cloverTickets = 500_000_001;
+            var ui = new GeneralUiScript { textTickets = new TextMeshProUGUI() };
+            Traverse<long> shown = Traverse.Create(ui).Field<long>("ticketsOld");
+            shown.Value = 1;
+            Traverse.Create(ui).Method("Update").GetValue();
+            Assert.InRange(shown.Value, 2, run.cloverTickets);
+        }
+
+        [Fact]
         public void SaveDataDecryptsBackToWhatWasEncrypted()
         {
             const string save = "{\"coins\":\"12345678901234567890\",\"name\":\"Ünïcödé ✓\"}";
