@@ -82,10 +82,11 @@ public class SlotMachineScript : MonoBehaviour
     /// <summary>The mod computes every pattern and symbol kind but None and LENGTH itself.</summary>
     public static BigInteger _ComputePatternValue(PatternScript.Kind patternKind, SymbolScript.Kind symbolKind) => BigInteger.Zero;
 
-    /// <summary>Redraws the bet-cost text: the spins the coins buy and what each costs.</summary>
+    /// <summary>Redraws the bet-cost text: the spins the coins buy and what they cost.</summary>
     public void TopTextSet_BetCost(bool forceUpdate)
     {
-        betCostText = GameplayData.GetHypotehticalMaxSpinsBuyable() + " x " + GameplayData.SpinCostGet_Single().ToStringSmart();
+        int spins = GameplayData.GetHypotehticalMaxSpinsBuyable();
+        betCostText = spins + " spins: " + (GameplayData.SpinCostGet_Single() * spins).ToStringSmart();
     }
 }
 

@@ -142,6 +142,8 @@ namespace CloverPlusPlus.Tests
             string crypted = PlatformDataMaster.EncryptCustom(save, "password-42");
             Assert.NotEqual(save, crypted);
             Assert.Equal(save, PlatformDataMaster.DecryptCustom(crypted, "password-42"));
+            // Worked by hand: the key of "abc" is 'b'^'a', 'a'^'b', 'c'^'c', that is 3, 3, 0.
+            Assert.Equal("pbvf", PlatformDataMaster.EncryptCustom("save", "abc"));
             Assert.Equal("", PlatformDataMaster.EncryptCustom(save, ""));
             Assert.Equal("", PlatformDataMaster.DecryptCustom("", "password-42"));
         }
@@ -162,10 +164,11 @@ namespace CloverPlusPlus.Tests
             run.roundsLeftToDeadline = 3;
             GameplayData.Powerup_Rage_666Counter = 4;
             GameplayData.SymbolModifier_SMult_Quantity = 2;
+            run.debtOutOfRangeMultiplier = 7;
             GameplayMaster.FCall_DebtNext(true, false);
             Assert.Equal(3, run.debtIndex);
             Assert.Equal(1, run.stats_DeadlinesCompleted);
-            Assert.Equal(1, run.debtOutOfRangeMultiplier);
+            Assert.Equal(7, run.debtOutOfRangeMultiplier);
             Assert.Equal((0, 0), (GameplayData.Powerup_Rage_666Counter, GameplayData.SymbolModifier_SMult_Quantity));
             Assert.Equal((3, 4), (RedButtonScript.restoredCharges, run.roundsLeftToDeadline));
 
@@ -313,13 +316,13 @@ namespace CloverPlusPlus.Tests
             Assert.Null(slot.betCostText);
             run.coins = 35;
             slot.TopTextSet_BetCost(false);
-            Assert.Equal("3 x 10", slot.betCostText);
+            Assert.Equal("3 spins: 30", slot.betCostText);
             run.spinCost = 11;
             slot.TopTextSet_BetCost(false);
-            Assert.Equal("3 x 11", slot.betCostText);
+            Assert.Equal("3 spins: 33", slot.betCostText);
             slot.betCostText = null;
             slot.TopTextSet_BetCost(true);
-            Assert.Equal("3 x 11", slot.betCostText);
+            Assert.Equal("3 spins: 33", slot.betCostText);
         }
 
         [Fact]
