@@ -49,7 +49,7 @@ public static class SlotBetCostPatch
     {
         /// <summary>
         /// The sentinels hold values that a real spin count cannot take, so the first non-forced
-        /// call always redraws the text.
+        /// call, and the first after a forced one, always redraws the text.
         /// </summary>
         private static BigInteger _lastBetCost = BigInteger.MinusOne;
         private static int _lastSpins = -1;
@@ -57,7 +57,7 @@ public static class SlotBetCostPatch
         [HarmonyPrefix]
         public static bool Prefix(SlotMachineScript __instance, bool forceUpdate)
         {
-            if (forceUpdate) return true;
+            if (forceUpdate) { _lastSpins = -1; return true; }
 
             int spins = GameplayData.GetHypotehticalMaxSpinsBuyable();
             BigInteger betCost = GameplayData.SpinCostGet_Single() * spins;

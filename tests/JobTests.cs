@@ -323,6 +323,11 @@ namespace CloverPlusPlus.Tests
             slot.betCostText = null;
             slot.TopTextSet_BetCost(true);
             Assert.Equal("3 spins: 33", slot.betCostText);
+            run.coins = 22;
+            slot.TopTextSet_BetCost(true);
+            run.coins = 35;
+            slot.TopTextSet_BetCost(false);
+            Assert.Equal("3 spins: 33", slot.betCostText);
         }
 
         [Fact]
