@@ -14,6 +14,7 @@ namespace CloverPlusPlus.Patches
         private static readonly AccessTools.FieldRef<TwitchMaster, GameTask<AuthenticationInfo>> AuthInfoTaskRef = AccessTools.FieldRefAccess<TwitchMaster, GameTask<AuthenticationInfo>>("AuthInfoTask");
         private static readonly AccessTools.FieldRef<TwitchMaster, bool> UrlOpenedRef = AccessTools.FieldRefAccess<TwitchMaster, bool>("urlOpened");
         private static readonly AccessTools.FieldRef<TwitchMaster, string> TwitchMenuStringRef = AccessTools.FieldRefAccess<TwitchMaster, string>("twitchMenuString");
+        private static GameTask<UserInfo> userInfoTask;
 
         /// <summary>
         /// Replaces the original auth-state update completely; it does nothing when Twitch is
@@ -41,20 +42,22 @@ namespace CloverPlusPlus.Patches
                     return false;
                 }
 
-                curAuthState = Twitch.API.GetAuthState();
-                if (curAuthState == null) return false;
+                // A pending request is kept until it completes; once its result is read, a fresh
+                // one is asked for the next update.
+                if (curAuthState == null) curAuthState = Twitch.API.GetAuthState();
+                if (curAuthState?.MaybeResult == null) return false;
 
-                // MaybeResult is read without checking, so a pending task can throw; the empty
-                // catch below drops any exception so no error leaves this frame.
                 AuthStatus status = curAuthState.MaybeResult.Status;
+                curAuthState = Twitch.API.GetAuthState();
                 if (status == AuthStatus.LoggedIn)
                 {
                     string displayName = "";
-                    var info = Twitch.API.GetMyUserInfo()?.MaybeResult;
-                    if (info != null)
-                    {
-                        displayName = info.DisplayName;
-                    }
+                    // The user info request, like the auth state's, is kept until it completes.
+                    userInfoTask ??= Twitch.API.GetMyUserInfo();
+                    var info = userInfoTask?.MaybeResult;
+                    if (info == null) return false;
+                    userInfoTask = null;
+                    displayName = info.DisplayName;
                     twitchMenuString = Translation.Get("MENU_OPTION_SETTINGS_TWITCH_MODE_NAME") + displayName;
                     
                     if (MainMenuScript.IsEnabled())
@@ -79,8 +82,9 @@ namespace CloverPlusPlus.Patches
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Debug.LogError("Error while updating the Twitch auth state: " + ex.Message);
             }
 
             return false;

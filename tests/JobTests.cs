@@ -362,10 +362,18 @@ namespace CloverPlusPlus.Tests
             MainMenuScript.instance = new MainMenuScript();
             var master = new TwitchMaster();
             Traverse fields = Traverse.Create(master);
-            fields.Field("curAuthState").SetValue(new GameTask<AuthState>(null));
+            void AnswerAndUpdate()
+            {
+                Twitch.API.Answer();
+                master.UpdateAuthState();
+            }
+
+            fields.Field("curAuthState").SetValue(Twitch.API.GetAuthState());
             Twitch.API.authState = new AuthState { Status = AuthStatus.LoggedIn };
             Twitch.API.userInfo = new UserInfo { DisplayName = "Clover" };
             master.UpdateAuthState();
+            AnswerAndUpdate();
+            AnswerAndUpdate();
             string loggedIn = Translation.Get("MENU_OPTION_SETTINGS_TWITCH_MODE_NAME") + "Clover";
             Assert.Equal(loggedIn, fields.Field<string>("twitchMenuString").Value);
             Assert.Equal(1, MainMenuScript.instance.optionsUpdates);
@@ -375,14 +383,14 @@ namespace CloverPlusPlus.Tests
             TextWriter console = Console.Out;
             var output = new StringWriter();
             Console.SetOut(output);
-            master.UpdateAuthState();
-            master.UpdateAuthState();
+            AnswerAndUpdate();
+            AnswerAndUpdate();
             Console.SetOut(console);
             Assert.Equal("OpenURL https://login.test/code" + Environment.NewLine, output.ToString());
             Assert.True(fields.Field<bool>("urlOpened").Value);
 
             Twitch.API.authState = null;
-            master.UpdateAuthState();
+            AnswerAndUpdate();
 
             TwitchMaster.twitchSupported = false;
             Twitch.API.authState = new AuthState { Status = AuthStatus.LoggedIn };
