@@ -44,20 +44,19 @@ namespace CloverPlusPlus.Patches
 
                 // A pending request is kept until it completes; once its result is read, a fresh
                 // one is asked for the next update.
-                if (curAuthState == null) curAuthState = Twitch.API.GetAuthState();
+                curAuthState ??= Twitch.API.GetAuthState();
                 if (curAuthState?.MaybeResult == null) return false;
 
                 AuthStatus status = curAuthState.MaybeResult.Status;
                 curAuthState = Twitch.API.GetAuthState();
                 if (status == AuthStatus.LoggedIn)
                 {
-                    string displayName = "";
                     // The user info request, like the auth state's, is kept until it completes.
                     userInfoTask ??= Twitch.API.GetMyUserInfo();
                     var info = userInfoTask?.MaybeResult;
                     if (info == null) return false;
                     userInfoTask = null;
-                    displayName = info.DisplayName;
+                    string displayName = info.DisplayName;
                     twitchMenuString = Translation.Get("MENU_OPTION_SETTINGS_TWITCH_MODE_NAME") + displayName;
                     
                     if (MainMenuScript.IsEnabled())
