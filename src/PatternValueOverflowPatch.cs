@@ -7,7 +7,7 @@ namespace CloverPlusPlus.Patches
     [HarmonyPatch(typeof(SlotMachineScript), "_ComputePatternValue")]
     public static class PatternValueOverflowPatch
     {
-        private static readonly BigInteger MaxDoubleBigInt = new BigInteger(1.7976931348623157E+308);
+        private static readonly BigInteger MaxDoubleBigInt = new BigInteger(double.MaxValue);
 
         /// <summary>
         /// Out-of-range kinds go to the original method. Otherwise the value is computed in
