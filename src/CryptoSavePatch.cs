@@ -15,7 +15,7 @@ namespace CloverPlusPlus.Patches
             int num = 8;
             for (int i = 0; i < password.Length; i++)
             {
-                num += (int)password[i];
+                num += password[i];
             }
             while (num > 16 || num < 8)
             {

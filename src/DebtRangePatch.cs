@@ -151,13 +151,13 @@ public static class DebtRangePatch
 
             if (GameplayData.Powerup_Jimbo_IsAbilityAvailable(GameplayData.JimboAbility.RoundedRestocks))
             {
-                GameplayData.StoreFreeRestocksSet((System.Numerics.BigInteger)(GameplayData.StoreFreeRestocksGet() + 2L));
+                GameplayData.StoreFreeRestocksSet(GameplayData.StoreFreeRestocksGet() + 2L);
                 PowerupScript.PlayTriggeredAnimation(PowerupScript.Identifier.Jimbo);
             }
 
             if (PowerupScript.EvilDealBonusMultiplier() > 1)
             {
-                GameplayData.StoreFreeRestocksSet((System.Numerics.BigInteger)(GameplayData.StoreFreeRestocksGet() + 2L));
+                GameplayData.StoreFreeRestocksSet(GameplayData.StoreFreeRestocksGet() + 2L);
                 PowerupScript.PlayTriggeredAnimation(PowerupScript.Identifier.VileMitten);
             }
 
@@ -192,7 +192,7 @@ public static class DebtRangePatch
                     {
                         RunModifierScript.TriggerAnimation_IfEquipped(RunModifierScript.Identifier.GutCheck);
                         PowerupScript.ThrowAway(powerupScript4.identifier, false);
-                        GameplayData.StoreFreeRestocksSet((System.Numerics.BigInteger)(GameplayData.StoreFreeRestocksGet() + 2L));
+                        GameplayData.StoreFreeRestocksSet(GameplayData.StoreFreeRestocksGet() + 2L);
                     }
                 }
             }

@@ -20,7 +20,7 @@ namespace CloverPlusPlus.Patches
         [HarmonyPrefix]
         public static bool Prefix(BigInteger n, ref string __result)
         {
-            int idx = (n.GetHashCode() & 63);
+            int idx = n.GetHashCode() & 63;
             if (Cache[idx].Value != null && Cache[idx].Key == n)
             {
                 __result = Cache[idx].Value;
@@ -84,11 +84,11 @@ namespace CloverPlusPlus.Patches
             if (high >= 8 && shift > 0)
             {
                 uint nextByte = bytes[high - 8];
-                tempVal |= (ulong)(nextByte >> (8 - shift));
+                tempVal |= nextByte >> (8 - shift);
             }
 
             // log10(n) is about log10(top 64 bits) plus the dropped bits times log10(2).
-            double exponent = Math.Log10((double)tempVal) + (bitLength - 64) * 0.3010299956639812;
+            double exponent = Math.Log10(tempVal) + (bitLength - 64) * 0.3010299956639812;
             int intExponent = (int)Math.Floor(exponent);
             double mantissa = Math.Pow(10.0, exponent - intExponent);
 

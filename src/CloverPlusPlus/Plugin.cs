@@ -1,9 +1,4 @@
-using System.Reflection.Emit;
-using System.Runtime.CompilerServices;
-using System.Numerics;
-using UnityEngine;
 using HarmonyLib;
-using Panik;
 using BepInEx;
 using BepInEx.Logging;
 
@@ -15,7 +10,7 @@ namespace CloverPlusPlus
         public const string PLUGIN_GUID = "com.cloverpit.cloverplusplus";
         public const string PLUGIN_NAME = "CloverPlusPlus";
         public const string PLUGIN_VERSION = "1.0.0";
-        internal static BepInEx.Logging.ManualLogSource Logger;
+        internal static ManualLogSource Logger;
 
         private void Awake()
         {
