@@ -8,21 +8,21 @@ namespace CloverPlusPlus.Patches
     {
         /// <summary>
         /// Folds the password's character sum into the range 8..16; the loop ends because each step
-        /// moves num toward that range.
+        /// moves shifts toward that range.
         /// </summary>
         private static int CryptoShiftsNumber(string password)
         {
-            int num = 8;
+            int shifts = 8;
             for (int i = 0; i < password.Length; i++)
             {
-                num += password[i];
+                shifts += password[i];
             }
-            while (num > 16 || num < 8)
+            while (shifts > 16 || shifts < 8)
             {
-                if (num > 16) num -= 16;
-                if (num < 8) num += 8;
+                if (shifts > 16) shifts -= 16;
+                if (shifts < 8) shifts += 8;
             }
-            return num;
+            return shifts;
         }
 
         /// <summary>
@@ -44,8 +44,7 @@ namespace CloverPlusPlus.Patches
                     // wraps i+shift into 0..pwLen-1.
                     int shift = Mathf.Abs(pwChars[i] % pwLen);
                     int index = Mathf.FloorToInt(Mathf.Repeat(i + shift, pwLen));
-                    newKeyChars[i] = pwChars[index];
-                    newKeyChars[i] = (char)(newKeyChars[i] ^ pwChars[i]);
+                    newKeyChars[i] = (char)(pwChars[index] ^ pwChars[i]);
                 }
             }
             return newKeyChars;

@@ -86,19 +86,19 @@ public static class DebtRangePatch
 
             if (runMod == RunModifierScript.Identifier.SwitchEmUp)
             {
-                PowerupScript powerupScript = AbilityScript.GetRandomCharmToModify_OnTableOrSlot();
-                if (powerupScript != null)
+                PowerupScript charmOnTableOrSlot = AbilityScript.GetRandomCharmToModify_OnTableOrSlot();
+                if (charmOnTableOrSlot != null)
                 {
-                    GameplayData.Powerup_Modifier_Set(powerupScript.identifier, PowerupScript.Modifier.RemovedFromModifier_OnDeadline);
+                    GameplayData.Powerup_Modifier_Set(charmOnTableOrSlot.identifier, PowerupScript.Modifier.RemovedFromModifier_OnDeadline);
                 }
 
-                PowerupScript powerupScript2 = AbilityScript.GetRandomCharmToModify_InDrawers();
-                if (powerupScript2 != null)
+                PowerupScript charmInDrawers = AbilityScript.GetRandomCharmToModify_InDrawers();
+                if (charmInDrawers != null)
                 {
-                    powerupScript2.ModifierReEvaluate();
+                    charmInDrawers.ModifierReEvaluate();
                 }
 
-                if (powerupScript != null || powerupScript2 != null)
+                if (charmOnTableOrSlot != null || charmInDrawers != null)
                 {
                     RunModifierScript.TriggerAnimation_IfEquipped(RunModifierScript.Identifier.SwitchEmUp);
                 }
@@ -106,19 +106,19 @@ public static class DebtRangePatch
 
             if (runMod == RunModifierScript.Identifier.ShuffleEmUp)
             {
-                bool flag = Panik.R.Rng_RunMod.FlipCoin;
+                bool throwAwayDrawerCharms = Panik.R.Rng_RunMod.FlipCoin;
                 RunModifierScript.TriggerAnimation_IfEquipped(RunModifierScript.Identifier.ShuffleEmUp);
                 for (int i = 0; i < PowerupScript.array_InDrawer.Length; i++)
                 {
-                    PowerupScript powerupScript3 = PowerupScript.array_InDrawer[i];
+                    PowerupScript drawerCharm = PowerupScript.array_InDrawer[i];
                     // Empty drawer slots are skipped. The Unity bool conversion also treats
                     // destroyed objects as missing.
-                    if (!powerupScript3) continue;
+                    if (!drawerCharm) continue;
 
-                    if (flag)
-                        PowerupScript.ThrowAway(powerupScript3.identifier, false);
+                    if (throwAwayDrawerCharms)
+                        PowerupScript.ThrowAway(drawerCharm.identifier, false);
                     else
-                        powerupScript3.ModifierReEvaluate();
+                        drawerCharm.ModifierReEvaluate();
                 }
             }
 
@@ -177,21 +177,21 @@ public static class DebtRangePatch
                 int equippedCount = PowerupScript.list_EquippedNormal.Count;
                 if (equippedCount > 5)
                 {
-                    PowerupScript powerupScript4 = null;
+                    PowerupScript charmToThrowAway = null;
                     // Entries in the equipped list may be null, and the retry cap stops the loop
                     // if every pick lands on one.
                     int safety = 100;
-                    while (powerupScript4 == null && safety > 0)
+                    while (charmToThrowAway == null && safety > 0)
                     {
                         safety--;
                         int index = Panik.R.Rng_RunMod.Range(0, equippedCount);
-                        powerupScript4 = PowerupScript.list_EquippedNormal[index];
+                        charmToThrowAway = PowerupScript.list_EquippedNormal[index];
                     }
 
-                    if (powerupScript4 != null)
+                    if (charmToThrowAway != null)
                     {
                         RunModifierScript.TriggerAnimation_IfEquipped(RunModifierScript.Identifier.GutCheck);
-                        PowerupScript.ThrowAway(powerupScript4.identifier, false);
+                        PowerupScript.ThrowAway(charmToThrowAway.identifier, false);
                         GameplayData.StoreFreeRestocksSet(GameplayData.StoreFreeRestocksGet() + 2L);
                     }
                 }

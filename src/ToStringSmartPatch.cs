@@ -69,26 +69,26 @@ namespace CloverPlusPlus.Patches
             // Bit length from whole bytes below the top plus the top byte's used bits.
             int bitLength = high * 8 + bitsInTopByte;
 
-            ulong tempVal = 0;
+            ulong leadingBits = 0;
             for (int i = 0; i < 8; i++)
             {
                 int index = high - i;
                 ulong b = index >= 0 ? bytes[index] : 0UL;
-                tempVal = (tempVal << 8) | b;
+                leadingBits = (leadingBits << 8) | b;
             }
 
             // Left-aligns the leading 64 bits and fills the freed low bits from the next byte.
             int shift = 8 - bitsInTopByte;
-            tempVal <<= shift;
+            leadingBits <<= shift;
 
             if (high >= 8 && shift > 0)
             {
                 uint nextByte = bytes[high - 8];
-                tempVal |= nextByte >> (8 - shift);
+                leadingBits |= nextByte >> (8 - shift);
             }
 
             // log10(n) is about log10(top 64 bits) plus the dropped bits times log10(2).
-            double exponent = Math.Log10(tempVal) + (bitLength - 64) * 0.3010299956639812;
+            double exponent = Math.Log10(leadingBits) + (bitLength - 64) * 0.3010299956639812;
             int intExponent = (int)Math.Floor(exponent);
             double mantissa = Math.Pow(10.0, exponent - intExponent);
 

@@ -56,8 +56,7 @@ namespace CloverPlusPlus.Patches
                     var info = userInfoTask?.MaybeResult;
                     if (info == null) return false;
                     userInfoTask = null;
-                    string displayName = info.DisplayName;
-                    twitchMenuString = Translation.Get("MENU_OPTION_SETTINGS_TWITCH_MODE_NAME") + displayName;
+                    twitchMenuString = Translation.Get("MENU_OPTION_SETTINGS_TWITCH_MODE_NAME") + info.DisplayName;
                     
                     if (MainMenuScript.IsEnabled())
                     {
